@@ -11,6 +11,14 @@ namespace CytoDetectViewer.core.command
     public abstract class AbstractCommand : Command
     {
         /// <summary>
+        /// Marks a command that leaves the data as it was, so BasicCommandStack.isSaveNeeded
+        /// does not count it.
+        /// </summary>
+        public interface NonDirtying
+        {
+        }
+
+        /// <summary>
         /// One list shared by every command and returned as the default result, so callers must not
         /// modify it.
         /// </summary>
