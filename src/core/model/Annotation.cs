@@ -219,6 +219,8 @@ namespace CytoDetectViewer.core.model
 		protected void OnPropertyChanged(string name)
 		{
 			var handler = PropertyChanged;
+			if (handler != null)
+				handler(this, new PropertyChangedEventArgs(name));
 		}
 
 		public static void Renumber(List<Annotation> collection)

@@ -1,4 +1,3 @@
-using CytoDetectViewer.core.entity;
 using System.Windows.Media;
 
 namespace CytoDetectViewer.core.model
@@ -23,7 +22,7 @@ namespace CytoDetectViewer.core.model
             // ・存在しない細胞名
 
             // 自動
-            if (cytoEncoding == Annotation.CytoEncoding.Automatic)
+            if (cytoEncoding == Annotation.CytoEncoding.Mixed)
             {
                 // 存在するかチェック
                 foreach (CellNameData nameData in nameDataList)
@@ -31,7 +30,7 @@ namespace CytoDetectViewer.core.model
                     // 存在した
                     if (string.Equals(nameData.English, nameInEnglish))
                     {
-                        // In Automatic mode the first entry whose English name matches decides,
+                        // In Mixed mode the first entry whose English name matches decides,
                         // with its flags tried in the order English, Japanese, abbreviation. An
                         // entry with no flag set is skipped, and the search goes on to later
                         // entries.
@@ -94,7 +93,7 @@ namespace CytoDetectViewer.core.model
             // ・存在しない細胞名
 
             // 自動
-            if (cytoEncoding == Annotation.CytoEncoding.Automatic)
+            if (cytoEncoding == Annotation.CytoEncoding.Mixed)
             {
                 // 存在するかチェック
                 foreach (CellNameData nameData in nameDataList)

@@ -1,4 +1,3 @@
-using CytoDetectViewer.core.entity;
 using CytoDetectViewer.core.model;
 
 namespace CytoDetectViewer.core.model

@@ -1,7 +1,6 @@
 using System.Windows;
 
 
-using CytoDetectViewer.cyto;
 
 namespace CytoDetectViewer.ui.dialog
 {

@@ -54,11 +54,11 @@ namespace CytoDetectViewer.ui.dialog
             // construction and before the dialog is shown, because later changes are not applied.
             CellNameDataList cytoNameDataList = Globals.GetOrganToCellNameList(Globals.OrganName);
             List<string> cytoNames = new List<string>();
-            // In Binary mode each entry picks its own column by its check flags, in the order
+            // In Mixed mode each entry picks its own column by its check flags, in the order
             // English, Japanese, Abbreviation, and falls back to English if none is set. The other
             // modes use one fixed column for all entries. Any other encoding leaves the list
             // empty.
-            if (Globals.CytoEncoding == Annotation.CytoEncoding.Binary)
+            if (Globals.CytoEncoding == Annotation.CytoEncoding.Mixed)
             {
                 foreach (CellNameData cytoName in cytoNameDataList)
                 {
