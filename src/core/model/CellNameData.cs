@@ -346,7 +346,7 @@ namespace CytoDetectViewer.core.model
         public IEnumerable GetErrors(string propertyName)
         {
             if (string.IsNullOrEmpty(propertyName) || !_currentErrors.ContainsKey(propertyName)) return null;
-            return _currentErrors[propertyName];
+            return new[] { _currentErrors[propertyName] };
         }
 
         protected void AddError(string propertyName, string error)
