@@ -20,6 +20,13 @@ namespace CytoDetectViewer.core.model
         private bool _organCheck = false;
         private bool _stainCheck = false;
 
+        /// <summary>
+        /// For XmlSerializer, which keeps the model list with its check marks across runs.
+        /// </summary>
+        public AnalyzeModel()
+        {
+        }
+
         public AnalyzeModel(string ide, string organ, string stain)
         {
             // A new model starts with all three checks on.

@@ -663,6 +663,8 @@ namespace CytoDetectViewer.core.model
                         // failure leaves it as an empty list through the catch.
                         this.DetailDataList = datas;
                     }
+                    // Built anew, so reading the details again does not repeat the rows.
+                    ToolTipText = string.Empty;
                     for (var i = 0; i < datas.Count; i++)
                     {
                         // Rows are joined with "\n" and no trailing newline, e.g. three rows give

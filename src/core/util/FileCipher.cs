@@ -26,6 +26,11 @@ namespace CytoDetectViewer.core.util
             // exactly. A trailing newline or a difference in case makes it fail.
             bool license = false;
             string filepath = Path.Combine(Globals.AppLicenseFolder, "License");
+            // A missing licence file is no licence.
+            if (!File.Exists(filepath))
+            {
+                return false;
+            }
             byte[] byteFile = FileCipher.FileDecrypt(filepath, FileCipher.COMMON_KEY2);
 
             //読み込んだファイルをASCIIとして文字列に変換する

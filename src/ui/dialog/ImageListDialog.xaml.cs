@@ -208,6 +208,7 @@ namespace CytoDetectViewer.ui.dialog
                 {
                     File.Delete(cancelDataPath);
                 }
+                target.Progress = MainWindow.ReadProgress(target);
             }
         }
 

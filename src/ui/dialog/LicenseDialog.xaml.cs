@@ -56,7 +56,7 @@ namespace CytoDetectViewer.ui.dialog
                     File.Delete(file);
                 }
                 XmlFileUtility.SaveXmlFile(file, licenseData);
-                FileCipher.FileEncrypt(file, sfd.FileName, "YOUR_LICENSE_REQUEST_KEY");
+                FileCipher.FileEncrypt(file, sfd.FileName, FileCipher.COMMON_KEY1);
                 File.Delete(file);
             }
         }
@@ -77,7 +77,7 @@ namespace CytoDetectViewer.ui.dialog
                 }
                 var outfile = System.IO.Path.Combine(Globals.AppLicenseFolder, "License");
                 File.Copy(ofd.FileName, outfile, true);
-                var byteArray = FileCipher.FileDecrypt(outfile, "");
+                var byteArray = FileCipher.FileDecrypt(outfile, FileCipher.COMMON_KEY2);
                 var decryptUUID = Encoding.ASCII.GetString(byteArray);
                 if (licenseData.UUID == decryptUUID)
                 {
