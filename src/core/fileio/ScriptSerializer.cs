@@ -366,6 +366,7 @@ namespace CytoDetectViewer.core.fileio
                 // source(paste(SysPath, "/", portalFileName, sep=""))
                 sw.WriteLine("source(paste(SysPath, \"/\", \"" + portalFileName + "\" , sep=\"\"))");
             }
+            result = true;
 
             return result;
         }
