@@ -3,7 +3,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Linq;
 using System.Text;
-using System.Threading.Tasks;
 using CytoDetectViewer.core.fileio;
 using CytoDetectViewer.ui.viewer;
 using Xunit;
@@ -24,12 +23,11 @@ namespace CytoDetectViewer.Tests
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            Task<TcpClient> accepted = listener.AcceptTcpClientAsync();
             var tcp = new TCPConnect();
             try
             {
                 Assert.True(tcp.ConnectSocket("127.0.0.1", port));
-                using (TcpClient server = accepted.Result)
+                using (TcpClient server = listener.AcceptTcpClient())
                 {
                     if (reply != null)
                     {

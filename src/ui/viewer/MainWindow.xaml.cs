@@ -234,10 +234,9 @@ namespace CytoDetectViewer
             foreach (var row in rows.Where(x => x.Check && x.Visible == Visibility.Visible))
             {
                 string error = null;
-                var models = analyzeModelList.GetActiveList();
-                var model = models.FirstOrDefault(x => x.OrganName == row.OrganName && x.StainName == row.StainName);
+                var model = ActiveModel(row);
                 var serializer = new ModelParameterSerializer();
-                if (!models.Any(x => x.OrganName == row.OrganName))
+                if (!analyzeModelList.GetActiveList().Any(x => x.OrganName == row.OrganName))
                 {
                     error = Properties.Resources.ERROR_MESS_ANALYZE_ORGAN;
                 }
@@ -245,7 +244,7 @@ namespace CytoDetectViewer
                 {
                     error = Properties.Resources.ERROR_MESS_ANALYZE_STAIN;
                 }
-                else if (camera == null || !serializer.Load(new ModelParameterPathList().GetPath(model.OrganName, model.StainName, model.IdeName)))
+                else if (camera == null || !LoadParameter(model, serializer))
                 {
                     error = Properties.Resources.ERROR_MESS_ANALYZE_IDE;
                 }
@@ -273,6 +272,17 @@ namespace CytoDetectViewer
                     MessageBox.Show(this, error, row.FileName, MessageBoxButton.OK, MessageBoxImage.Error);
                 }
             }
+        }
+
+        /// <summary>The model that the model list marks active for the slide's organ and stain.</summary>
+        private AnalyzeModel ActiveModel(ImageTableData row)
+        {
+            return analyzeModelList.GetActiveList().FirstOrDefault(x => x.OrganName == row.OrganName && x.StainName == row.StainName);
+        }
+
+        private static bool LoadParameter(AnalyzeModel model, ModelParameterSerializer serializer)
+        {
+            return serializer.Load(new ModelParameterPathList().GetPath(model.OrganName, model.StainName, model.IdeName));
         }
 
         private void ManageNoMenu_Click(object sender, RoutedEventArgs e)
@@ -386,9 +396,9 @@ namespace CytoDetectViewer
         private void ShowParameterDialog(bool rename_f)
         {
             var row = imageTable.SelectedItem as ImageTableData;
-            var model = row == null ? null : analyzeModelList.GetActiveList().FirstOrDefault(x => x.OrganName == row.OrganName && x.StainName == row.StainName);
+            var model = row == null ? null : ActiveModel(row);
             var serializer = new ModelParameterSerializer();
-            if (model == null || !serializer.Load(new ModelParameterPathList().GetPath(model.OrganName, model.StainName, model.IdeName)))
+            if (model == null || !LoadParameter(model, serializer))
             {
                 MessageBox.Show(this, Properties.Resources.ERROR_MESS_ANALYZE_IDE, Properties.Resources.TITLE_ERROR, MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
