@@ -31,10 +31,11 @@ namespace CytoDetectViewer.common
 
         /// <summary>
         /// Returns the organ's list, storing a new empty one when the organ has none, so callers
-        /// can add to it and save it.
+        /// can add to it and save it. A null organ (an empty organ file) is the empty name.
         /// </summary>
         public static CellNameDataList GetOrganToCellNameList(string organName)
         {
+            organName = organName ?? string.Empty;
             CellNameDataList list;
             if (!OrganToCellNameList.TryGetValue(organName, out list))
             {

@@ -212,10 +212,10 @@ namespace CytoDetectViewer.core.fileio
             using (StreamWriter sw = new StreamWriter(filePath))
             {
                 // WD, IMGD, OutputPath
-                string WD = "/" + analyzeFolderName + "/" + System.IO.Path.GetFileNameWithoutExtension(imageTableData.DirectoryName) + "/";
-                // WD is "/" + analyzeFolderName + "/" + directory name without extension + "/":
-                // with "run1" and "slide01.ndpi" it is "/run1/slide01/". The same path is used for
-                // WD, IMGD and OutputPath.
+                string WD = "/" + analyzeFolderName + "/" + System.IO.Path.GetFileName(imageTableData.DirectoryName) + "/";
+                // WD is "/" + analyzeFolderName + "/" + directory name + "/", as in the request
+                // that TCPConnect.SendMessage sends: with "run1" and "2024.05.01-003" it is
+                // "/run1/2024.05.01-003/". The same path is used for WD, IMGD and OutputPath.
                 this.WriteStringValue(sw, "WD", WD);
                 this.WriteStringValue(sw, "IMGD", WD);
                 this.WriteStringValue(sw, "OutputPath", WD);

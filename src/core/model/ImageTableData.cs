@@ -81,6 +81,7 @@ namespace CytoDetectViewer.core.model
         private string _FileName;
         private bool _Check;
         private string _Date;
+        private string _ToolTipText;
 
         /// <summary>
         /// コンストラクタ
@@ -347,8 +348,12 @@ namespace CytoDetectViewer.core.model
         /// <summary>ツールチップ表示用文字</summary>
         public string ToolTipText
         {
-            get;
-            set;
+            get { return _ToolTipText; }
+            set
+            {
+                _ToolTipText = value;
+                OnPropertyChanged("ToolTipText");
+            }
         }
 
         /// <summary>表示状態</summary>

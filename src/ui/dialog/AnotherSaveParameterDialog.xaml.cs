@@ -120,15 +120,18 @@ namespace CytoDetectViewer.ui.dialog
             // リネームから開いたか
             if(rename_f)
             {
-                // In rename mode the new set is written before the old one is removed. An
-                // exception thrown by Save skips Delete, closes the dialog with false and is
-                // logged.
+                // In rename mode the new set is written before the old one is removed, and the old
+                // one goes only when the new set was written under other names. An exception
+                // thrown by Save skips Delete, closes the dialog with false and is logged.
                 try
                 {
                     // 保存
                     Save(false);
                     // 初期状態の奴、削除
-                    Delete();
+                    if (paraPath != string.Empty && (OrganCmb.Text != iniOrgan || StainCmb.Text != iniStain || IdeCmb.Text != iniIde))
+                    {
+                        Delete();
+                    }
 
                     // On a window shown with ShowDialog, setting DialogResult also closes it.
                     DialogResult = true;

@@ -71,16 +71,17 @@ namespace CytoDetectViewer.ui.dialog
             ofd.Filter = "Licenseファイル(*.license)|*.license|すべてのファイル(*.*)|*.*";
             if (ofd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                if (!Directory.Exists(Globals.AppLicenseFolder))
-                {
-                    Directory.CreateDirectory(Globals.AppLicenseFolder);
-                }
-                var outfile = System.IO.Path.Combine(Globals.AppLicenseFolder, "License");
-                File.Copy(ofd.FileName, outfile, true);
-                var byteArray = FileCipher.FileDecrypt(outfile, FileCipher.COMMON_KEY2);
+                // The chosen file is checked before it replaces the licence in place.
+                var byteArray = FileCipher.FileDecrypt(ofd.FileName, FileCipher.COMMON_KEY2);
                 var decryptUUID = Encoding.ASCII.GetString(byteArray);
                 if (licenseData.UUID == decryptUUID)
                 {
+                    if (!Directory.Exists(Globals.AppLicenseFolder))
+                    {
+                        Directory.CreateDirectory(Globals.AppLicenseFolder);
+                    }
+                    var outfile = System.IO.Path.Combine(Globals.AppLicenseFolder, "License");
+                    File.Copy(ofd.FileName, outfile, true);
                     this.DialogResult = true;
                     System.Windows.MessageBox.Show("ライセンス認証に成功しました", "ライセンス認証", MessageBoxButton.OK, MessageBoxImage.Information);
 

@@ -7,6 +7,7 @@ using CytoDetectViewer.ui.dialog;
 using CytoDetectViewer.ui.viewer;
 using Microsoft.Win32;
 using System.Collections.ObjectModel;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -106,24 +107,30 @@ namespace CytoDetectViewer
         }
 
         /// <summary>
-        /// One model per organ/stain/device folder of the parameter folder, with the check marks
-        /// kept from the last run.
+        /// The model list that the dialogs keep; before there is one, one model per
+        /// organ/stain/device folder of the parameter folder.
         /// </summary>
         private void LoadAnalyzeModelList()
         {
-            var saved = Load<AnalyzeModelList>(FILE_ANALYZE_MODEL) ?? new AnalyzeModelList();
+            analyzeModelList = Load<AnalyzeModelList>(FILE_ANALYZE_MODEL);
+            if (analyzeModelList != null)
+            {
+                return;
+            }
             analyzeModelList = new AnalyzeModelList();
             if (!Directory.Exists(Globals.AppModelParameterFolder))
             {
                 return;
             }
             foreach (string organDir in Directory.GetDirectories(Globals.AppModelParameterFolder))
-            foreach (string stainDir in Directory.GetDirectories(organDir))
-            foreach (string ideDir in Directory.GetDirectories(stainDir))
             {
-                var model = new AnalyzeModel(Path.GetFileName(ideDir), Path.GetFileName(organDir), Path.GetFileName(stainDir));
-                var old = saved.FirstOrDefault(x => x.OrganName == model.OrganName && x.StainName == model.StainName && x.IdeName == model.IdeName);
-                analyzeModelList.Add(old ?? model);
+                foreach (string stainDir in Directory.GetDirectories(organDir))
+                {
+                    foreach (string ideDir in Directory.GetDirectories(stainDir))
+                    {
+                        analyzeModelList.Add(new AnalyzeModel(Path.GetFileName(ideDir), Path.GetFileName(organDir), Path.GetFileName(stainDir)));
+                    }
+                }
             }
         }
 
@@ -167,8 +174,8 @@ namespace CytoDetectViewer
         }
 
         /// <summary>
-        /// The progress that a slide folder holds: its cancel file, the Diagnosed folder, then
-        /// analysis results; else as its base image says.
+        /// The progress that a slide folder holds: its cancel file, the Diagnosed folder,
+        /// analysis results, then the script of a sent slide; else filmed.
         /// </summary>
         public static ImageTableData.ProgressState ReadProgress(ImageTableData row)
         {
@@ -183,6 +190,11 @@ namespace CytoDetectViewer
             if (new[] { FILE_ANALYZE_DATA, "count.txt", "HPcount.txt" }.Any(x => File.Exists(Path.Combine(row.DirectoryPath, x))))
             {
                 return ImageTableData.ProgressState.analyzed;
+            }
+            // A sent slide holds the script that ScriptSerializer.Save wrote.
+            if (File.Exists(Path.Combine(row.DirectoryPath, "script.sh")))
+            {
+                return ImageTableData.ProgressState.wait;
             }
             return ImageTableData.ProgressState.filmed;
         }
@@ -285,6 +297,26 @@ namespace CytoDetectViewer
             return serializer.Load(new ModelParameterPathList().GetPath(model.OrganName, model.StainName, model.IdeName));
         }
 
+        /// <summary>
+        /// Starts the viewer program set for the format of the selected slide's base image.
+        /// </summary>
+        private void ExternalViewerMenu_Click(object sender, RoutedEventArgs e)
+        {
+            var row = imageTable.SelectedItem as ImageTableData;
+            if (row == null)
+            {
+                return;
+            }
+            string extension = Path.GetExtension(row.FileName).ToLower();
+            string program = extension == ".ndpi" ? iniData.NDPISystemPath : extension == ".svs" ? iniData.SVSSystemPath : null;
+            if (string.IsNullOrEmpty(program))
+            {
+                MessageBox.Show(this, "この画像形式のビューワが設定されていません。", Properties.Resources.TITLE_ERROR, MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
+            Process.Start(program, "\"" + Path.Combine(row.DirectoryPath, row.FileName) + "\"");
+        }
+
         private void ManageNoMenu_Click(object sender, RoutedEventArgs e)
         {
             var row = imageTable.SelectedItem as ImageTableData;
@@ -303,7 +335,8 @@ namespace CytoDetectViewer
 
         private void ProgressMenu_Click(object sender, RoutedEventArgs e)
         {
-            new ImageListDialog(rows, (int)((MenuItem)sender).Tag) { Owner = this }.ShowDialog();
+            var shown = new ObservableCollection<ImageTableData>(rows.Where(x => x.Visible == Visibility.Visible));
+            new ImageListDialog(shown, (int)((MenuItem)sender).Tag) { Owner = this }.ShowDialog();
             Display = display;
         }
 
