@@ -55,6 +55,16 @@ namespace CytoDetectViewer.Tests
             }
         }
 
+        private class FailingUndoCommand : LogCommand
+        {
+            public FailingUndoCommand(List<string> log) : base("failing undo", log) { }
+
+            public override void undo()
+            {
+                throw new InvalidOperationException("fails");
+            }
+        }
+
         private class SelectCommand : LogCommand, AbstractCommand.NonDirtying
         {
             public SelectCommand(List<string> log) : base("select", log) { }
@@ -113,6 +123,17 @@ namespace CytoDetectViewer.Tests
             stack.execute(new LogCommand("c", log));
             Assert.True(stack.isSaveNeeded());
             stack.undo();
+            Assert.True(stack.isSaveNeeded());
+        }
+
+        [Fact]
+        public void FailedUndoLeavesASaveNeeded()
+        {
+            var stack = new BasicCommandStack();
+            stack.execute(new FailingUndoCommand(new List<string>()));
+            stack.undo();
+
+            Assert.False(stack.canUndo());
             Assert.True(stack.isSaveNeeded());
         }
 

@@ -66,7 +66,8 @@ namespace CytoDetectViewer.core.command
         public void undo()
 		{
 			if (canUndo ()) {
-				// top moves down before undo runs; if undo throws, the whole stack is flushed.
+				// top moves down before undo runs; if undo throws, the whole stack is flushed and
+				// the state no longer matches any save.
 				Command command = commandList [top--] ;
 				try {
 					command.undo () ;
@@ -75,6 +76,7 @@ namespace CytoDetectViewer.core.command
 					handleError (exception) ;
 					mostRecentCommand = null;
 					flush () ;
+					saveIndex = -2 ;
 				}
 				notifyListeners () ;
 			}

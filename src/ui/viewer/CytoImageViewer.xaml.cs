@@ -365,6 +365,7 @@ namespace CytoDetectViewer.ui.viewer
             }
 
             zoomEffector.Fit();
+            RefreshPinSize(pinCollection);
             UpdateCommandUI();
         }
 
@@ -630,6 +631,13 @@ namespace CytoDetectViewer.ui.viewer
                 if (Keyboard.Modifiers == ModifierKeys.Control)
                 {
                     selectAllMenu.RaiseEvent(new RoutedEventArgs(MenuItem.ClickEvent));
+                }
+            }
+            else if (e.Key == Key.C)
+            {
+                if (Keyboard.Modifiers == ModifierKeys.Control)
+                {
+                    copyMenu.RaiseEvent(new RoutedEventArgs(MenuItem.ClickEvent));
                 }
             }
             else if (e.Key == Key.Delete)
@@ -955,6 +963,7 @@ namespace CytoDetectViewer.ui.viewer
                     }
                     if (nextPin != null)
                     {
+                        SelectPin(nextPin);
                         UpdateCommandUI();
                     }
                 }
@@ -970,6 +979,7 @@ namespace CytoDetectViewer.ui.viewer
         private void fitWithinViewMenu_Click(object sender, RoutedEventArgs e)
         {
             zoomEffector.Fit();
+            RefreshPinSize(pinCollection);
             UpdateStatusBar();
         }
 
@@ -1493,6 +1503,8 @@ namespace CytoDetectViewer.ui.viewer
                             e.Handled = true;
                             break;
                         case EditMode.New:
+                            // A release that ended a pan adds no pin.
+                            if (inPan == false)
                             {
                                 Point position = e.GetPosition(imageCanvas);
                                 CreatePin(position);
@@ -1513,11 +1525,14 @@ namespace CytoDetectViewer.ui.viewer
                     switch (editMode)
                     {
                         case EditMode.New:
-                            leftClickedPosition = e.GetPosition(imageCanvas);
-                            UpdateCommandUI();
+                            if (inPan == false)
+                            {
+                                leftClickedPosition = e.GetPosition(imageCanvas);
+                                UpdateCommandUI();
 
-                            CreatePin(leftClickedPosition);
-                            e.Handled = true;
+                                CreatePin(leftClickedPosition);
+                                e.Handled = true;
+                            }
                             break;
                         default:
                             break;
@@ -1594,10 +1609,7 @@ namespace CytoDetectViewer.ui.viewer
         private void imageCanvas_MouseWheel(object sender, MouseWheelEventArgs e)
         {
             zoomEffector.OnMouseWheel(e);
-            foreach (var pin in pinCollection)
-            {
-                RefreshPinSize(pin);
-            }
+            RefreshPinSize(pinCollection);
             UpdateStatusBar();
         }
 
@@ -2033,6 +2045,7 @@ namespace CytoDetectViewer.ui.viewer
                 Pin pin = NewPin();
                 pin.Annotation = annotation;
                 pin.Position = new Point(annotation.X, annotation.Y);
+                RefreshPinSize(pin);
                 pin.AddToContainer();
                 pinCollection.Add(pin);
             }
@@ -2277,6 +2290,12 @@ namespace CytoDetectViewer.ui.viewer
             if (deleteButton.IsEnabled == false)
             {
                 deleteButton.IsChecked = false;
+            }
+            // While browsing, no mode is left set, as when a toggle is unchecked by hand.
+            if (historyBrowsing)
+            {
+                editMode = EditMode.None;
+                imageCanvas.Cursor = Cursors.Arrow;
             }
 
             prevImageButton.IsEnabled = InputParameter.Entries != null && InputParameter.Entries.Count > 1 && InputParameter.Header.SelectedIndex > 0;
@@ -2542,13 +2561,22 @@ namespace CytoDetectViewer.ui.viewer
             pin.SetSize(scale);
         }
 
+        private void RefreshPinSize(List<Pin> pins)
+        {
+            foreach (var pin in pins)
+            {
+                RefreshPinSize(pin);
+            }
+        }
+
         private void RefreshCytoPad()
         {
             foreach (Button button in this.judgeCytoStack.Children)
             {
                 if (!object.Equals(button.Tag, CYTO_PAD_SKIP_OVER_NAME))
                 {
-                    button.Content = CellNameDataListHelper.CellNameInEncoding(Globals.GetOrganToCellNameList(Globals.OrganName), Globals.CytoEncoding, (string)button.Tag);
+                    // "_" is shown as a space, as AddJudgeCytoPad does.
+                    button.Content = CellNameDataListHelper.CellNameInEncoding(Globals.GetOrganToCellNameList(Globals.OrganName), Globals.CytoEncoding, (string)button.Tag).Replace('_', ' ');
                 }
             }
         }

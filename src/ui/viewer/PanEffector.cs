@@ -23,9 +23,9 @@ namespace CytoDetectViewer.ui.viewer
 
         public void OnMouseButtonDown(MouseButtonEventArgs e)
         {
-            // Measured on the target, which moves as the view scrolls, so the start point is not
-            // updated between moves. Handled resets on each press.
-            startPosition = e.GetPosition(target);
+            // Measured on the scroll viewer, in the zoomed pixels of its offsets. Handled resets
+            // on each press.
+            startPosition = e.GetPosition(scrollViewer);
             target.Cursor = Cursors.Hand;
             Handled = false;
         }
@@ -34,9 +34,11 @@ namespace CytoDetectViewer.ui.viewer
         {
             bool prevHandled = Handled;
 
-            // Start minus current, so the content follows the cursor: dragging right lowers the
-            // horizontal offset.
-            Vector diff = startPosition - e.GetPosition(target);
+            // Last point minus current, so the content follows the cursor: dragging right lowers
+            // the horizontal offset. The start point moves with each step.
+            Point position = e.GetPosition(scrollViewer);
+            Vector diff = startPosition - position;
+            startPosition = position;
 
             scrollViewer.ScrollToHorizontalOffset(scrollViewer.HorizontalOffset + diff.X);
             scrollViewer.ScrollToVerticalOffset(scrollViewer.VerticalOffset + diff.Y);
