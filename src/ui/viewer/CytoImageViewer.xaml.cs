@@ -2045,7 +2045,6 @@ namespace CytoDetectViewer.ui.viewer
                 Pin pin = NewPin();
                 pin.Annotation = annotation;
                 pin.Position = new Point(annotation.X, annotation.Y);
-                RefreshPinSize(pin);
                 pin.AddToContainer();
                 pinCollection.Add(pin);
             }
@@ -2610,6 +2609,7 @@ namespace CytoDetectViewer.ui.viewer
                 }
 
                 CreatePinFrom(annotationCollection);
+                RefreshPinSize(pinCollection);
             }
         }
 
