@@ -65,6 +65,16 @@ namespace CytoDetectViewer.Tests
             }
         }
 
+        private class FailingRedoCommand : LogCommand
+        {
+            public FailingRedoCommand(List<string> log) : base("failing redo", log) { }
+
+            public override void redo()
+            {
+                throw new InvalidOperationException("fails");
+            }
+        }
+
         private class SelectCommand : LogCommand, AbstractCommand.NonDirtying
         {
             public SelectCommand(List<string> log) : base("select", log) { }
@@ -134,6 +144,21 @@ namespace CytoDetectViewer.Tests
             stack.undo();
 
             Assert.False(stack.canUndo());
+            Assert.True(stack.isSaveNeeded());
+        }
+
+        [Fact]
+        public void FailedRedoOfTheSavedCommandLeavesASaveNeeded()
+        {
+            var log = new List<string>();
+            var stack = new BasicCommandStack();
+            stack.execute(new LogCommand("a", log));
+            stack.execute(new FailingRedoCommand(log));
+            stack.saveIsDone();
+            stack.undo();
+            stack.redo();
+
+            Assert.False(stack.canRedo());
             Assert.True(stack.isSaveNeeded());
         }
 

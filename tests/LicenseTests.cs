@@ -26,5 +26,24 @@ namespace CytoDetectViewer.Tests
                 File.Delete(licenseFile);
             }
         }
+
+        [Fact]
+        public void DecryptToFileReportsACorruptFile()
+        {
+            string plain = Path.GetTempFileName();
+            string cipher = Path.GetTempFileName();
+            string output = Path.GetTempFileName();
+            File.WriteAllText(plain, "request");
+            FileCipher.FileEncrypt(plain, cipher, "password");
+            Assert.True(FileCipher.FileDecrypt(cipher, output, "password"));
+            Assert.Equal("request", File.ReadAllText(output));
+
+            // Content this short is one cipher block, so a changed last IV byte spoils its padding.
+            byte[] bytes = File.ReadAllBytes(cipher);
+            bytes[31] ^= 0xFF;
+            File.WriteAllBytes(cipher, bytes);
+            Assert.False(FileCipher.FileDecrypt(cipher, output, "password"));
+            Assert.False(File.Exists(output));
+        }
     }
 }

@@ -71,6 +71,11 @@ namespace CytoDetectViewer.Tests
             xml.Serialize(expected, parameter);
             xml.Serialize(actual, serializer.ModelParameter);
             Assert.Equal(expected.ToString(), actual.ToString());
+
+            // A copy keeps every value, the read-only flags included.
+            var copy = new StringWriter();
+            xml.Serialize(copy, new ModelParameter(parameter));
+            Assert.Equal(expected.ToString(), copy.ToString());
         }
     }
 }

@@ -98,11 +98,14 @@ namespace CytoDetectViewer.core.command
 					handleError (exception) ;
 					mostRecentCommand = null;
 					// The failed command and everything after it are removed, and top returns to
-					// its previous value.
+					// its previous value. A save point among them is gone with them.
 					int i = top-- ;
 					while (i < commandList.Count) {
 						commandList [i].dispose () ;
 						commandList.RemoveAt (i) ;
+					}
+					if (saveIndex > top) {
+						saveIndex = -2 ;
 					}
 				}
 				notifyListeners () ;

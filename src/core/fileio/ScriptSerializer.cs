@@ -209,7 +209,8 @@ namespace CytoDetectViewer.core.fileio
             }
 
             // ファイル書き込み
-            using (StreamWriter sw = new StreamWriter(filePath))
+            // Shift_JIS, as Load reads it.
+            using (StreamWriter sw = new StreamWriter(filePath, false, Encoding.GetEncoding("Shift_JIS")))
             {
                 // WD, IMGD, OutputPath
                 string WD = "/" + analyzeFolderName + "/" + System.IO.Path.GetFileName(imageTableData.DirectoryName) + "/";

@@ -268,24 +268,38 @@ namespace CytoDetectViewer.core.model
 		/// <param name="value"></param>
 		private void ValidateUpperAndLower(string value)
 		{
-			// If either bound is empty, no comparison or range check runs, and only that bound's
-			// error is cleared.
+			// If either bound is empty, no comparison or range check runs, and the errors of both
+			// bounds are cleared.
 			if (string.IsNullOrEmpty(Lower))
 			{
 				RemoveError("Lower", null);
+				RemoveError("Upper", null);
 				return;
 			}
 
 			if (string.IsNullOrEmpty(Upper))
 			{
 				RemoveError("Upper", null);
+				RemoveError("Lower", null);
 				return;
 			}
 
-			// Both bounds must hold integer text; int.Parse throws for anything else.
-			var value1 = int.Parse(Lower);
-
-			var value2 = int.Parse(Upper);
+			// Both bounds must hold integer text; other text flags its bound and skips the checks
+			// below.
+			int value1;
+			int value2;
+			bool isLower = int.TryParse(Lower, out value1);
+			bool isUpper = int.TryParse(Upper, out value2);
+			if (!isLower || !isUpper)
+			{
+				RemoveError("Upper", null);
+				RemoveError("Lower", null);
+				if (!isLower)
+					AddError("Lower", "下限の値は整数にしてください");
+				if (!isUpper)
+					AddError("Upper", "上限の値は整数にしてください");
+				return;
+			}
 
 			// Lower above Upper flags both bounds and skips the range check, e.g. Lower 60 with
 			// Upper 40.

@@ -533,11 +533,11 @@ namespace CytoDetectViewer.core.model
             {
                 // *.ndpi ベース画像 最優先
                 path = imageNdpiPaths[0];
-                // The first match is the fallback. A later match replaces it only if it passes the
-                // prefix check and has a shorter path.
+                // The first match is the fallback. A later match replaces it only if its file name
+                // starts with the folder name and its path is shorter.
                 foreach (var p in imageNdpiPaths)
                 {
-                    if (p.StartsWith(DirectoryName) && path.Length > p.Length)
+                    if (Path.GetFileName(p).StartsWith(DirectoryName) && path.Length > p.Length)
                     {
                         path = p;
                     }
@@ -550,7 +550,7 @@ namespace CytoDetectViewer.core.model
                 path = imageSvsPaths[0];
                 foreach (var p in imageSvsPaths)
                 {
-                    if (p.StartsWith(DirectoryName) && path.Length > p.Length)
+                    if (Path.GetFileName(p).StartsWith(DirectoryName) && path.Length > p.Length)
                     {
                         path = p;
                     }
@@ -563,7 +563,7 @@ namespace CytoDetectViewer.core.model
                 path = imageJpgPaths[0];
                 foreach (var p in imageJpgPaths)
                 {
-                    if (p.StartsWith(DirectoryName) && path.Length > p.Length)
+                    if (Path.GetFileName(p).StartsWith(DirectoryName) && path.Length > p.Length)
                     {
                         path = p;
                     }

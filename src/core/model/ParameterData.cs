@@ -33,6 +33,7 @@ namespace CytoDetectViewer.core.model
             No = source.No;
             Name = source.Name;
             Value = source.Value;
+            IsReadOnly = source.IsReadOnly;
         }
 
         /// <summary>No</summary>

@@ -209,6 +209,7 @@ namespace CytoDetectViewer.core.util
                     File.Delete(OutFilePath);
 
                     Logger.Instance.Error(e.Message, e);
+                    return false;
                 }
             }
             return true;

@@ -179,6 +179,11 @@ namespace CytoDetectViewer.ui.dialog
         {
             // 臓器名データグリッドの選択している、臓器名をもとに
             // changeListから染色名を抽出する
+            // With no organ row selected there is nothing to show.
+            if (OrganDataGrid.SelectedValue == null)
+            {
+                return;
+            }
             string organName = ((AnalyzeModel)OrganDataGrid.SelectedValue).OrganName;
             // Without a SelectedValuePath, SelectedValue is the selected row's AnalyzeModel. The
             // stain grid is rebuilt from changeList each time.
@@ -223,6 +228,11 @@ namespace CytoDetectViewer.ui.dialog
         private void Delete_Click(object sender, RoutedEventArgs e)
         {
             // 選択中のモデルを削除
+            // With no stain row selected nothing is removed.
+            if (StainDataGrid.SelectedItem == null)
+            {
+                return;
+            }
             AnalyzeModel model = (AnalyzeModel)IdeDataGrid.SelectedItem;
             // The model is removed from changeList only. The device grid is then rebuilt from what
             // remains.
@@ -244,7 +254,11 @@ namespace CytoDetectViewer.ui.dialog
         private void DisplayIde_Click(object sender, RoutedEventArgs e)
         {
             // The device list is taken from the selected stain row, and that stain is remembered
-            // for its organ.
+            // for its organ. With no stain row selected there is nothing to show.
+            if (StainDataGrid.SelectedItem == null)
+            {
+                return;
+            }
             string organName = ((AnalyzeModel)StainDataGrid.SelectedItem).OrganName;
             string stainName = ((AnalyzeModel)StainDataGrid.SelectedItem).StainName;
             // 表示した表示したもので切り替えたのち、

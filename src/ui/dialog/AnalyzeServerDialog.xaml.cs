@@ -149,16 +149,16 @@ namespace CytoDetectViewer.ui.dialog
         {
             // Keys are filtered by the header text of the current column, so the headers in the
             // XAML must keep these exact strings. Server and port numbers accept digits only. The
-            // IP address column also accepts periods.
-            if ((string)IpTable.CurrentColumn.Header == "サーバ番号" ||
-                (string)IpTable.CurrentColumn.Header == "ポート番号")
+            // IP address column also accepts periods. Without a current cell every key passes.
+            if ((string)IpTable.CurrentColumn?.Header == "サーバ番号" ||
+                (string)IpTable.CurrentColumn?.Header == "ポート番号")
             {
                 if (!KeyInputCheck.CheckNumber(e))
                 {
                     e.Handled = true;
                 }
             }
-            else if ((string)IpTable.CurrentColumn.Header == "IPアドレス")
+            else if ((string)IpTable.CurrentColumn?.Header == "IPアドレス")
             {
                 if (!KeyInputCheck.CheckNumber(e) && !KeyInputCheck.CheckPeriod(e))
                 {

@@ -121,14 +121,20 @@ namespace CytoDetectViewer.ui.dialog
             if(rename_f)
             {
                 // In rename mode the new set is written before the old one is removed, and the old
-                // one goes only when the new set was written under other names. An exception
-                // thrown by Save skips Delete, closes the dialog with false and is logged.
+                // one goes only when the new set was written under other names. Choosing Cancel at
+                // the overwrite prompt writes nothing and leaves this dialog open, as in copy mode.
+                // An exception thrown by Save skips Delete, closes the dialog with false and is
+                // logged.
                 try
                 {
                     // 保存
                     Save(false);
+                    if (paraPath == string.Empty)
+                    {
+                        return;
+                    }
                     // 初期状態の奴、削除
-                    if (paraPath != string.Empty && (OrganCmb.Text != iniOrgan || StainCmb.Text != iniStain || IdeCmb.Text != iniIde))
+                    if (OrganCmb.Text != iniOrgan || StainCmb.Text != iniStain || IdeCmb.Text != iniIde)
                     {
                         Delete();
                     }
@@ -316,11 +322,11 @@ namespace CytoDetectViewer.ui.dialog
             // 全部入力されていたら
             if (!String.IsNullOrEmpty(OrganCmb.Text) && !String.IsNullOrEmpty(StainCmb.Text) && !String.IsNullOrEmpty(IdeCmb.Text))
             {
-                SaveBtn.IsEnabled = false;
+                SaveBtn.IsEnabled = true;
             }
             else
             {
-                SaveBtn.IsEnabled = true;
+                SaveBtn.IsEnabled = false;
             }
         }
 

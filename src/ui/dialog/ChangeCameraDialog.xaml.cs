@@ -43,13 +43,12 @@ namespace CytoDetectViewer.ui.dialog
             CheckBox selectSender = (CheckBox)sender;
             selectSender.IsHitTestVisible = false;
             selectSender.IsTabStop = false;
-            // This is skipped when no row is selected. In that case ticking a box leaves the other
-            // rows ticked.
-            if (cameraTable.SelectedItem != null)
+            // Every row but the ticked box's own is unticked, whichever row is selected.
+            if (selectSender.DataContext != null)
             {
                 foreach (var camera in newCameraList)
                 {
-                    if (cameraTable.SelectedItem != camera)
+                    if (selectSender.DataContext != camera)
                     {
                         camera.Check = false;
                     }
@@ -150,8 +149,8 @@ namespace CytoDetectViewer.ui.dialog
         private void cameraTable_KeyDown(object sender, KeyEventArgs e)
         {
             // Every column whose header starts with the resolution label accepts digits and
-            // periods only.
-            if (((string)cameraTable.CurrentColumn.Header).StartsWith("解像度"))
+            // periods only. Without a current cell every key passes.
+            if (cameraTable.CurrentColumn != null && ((string)cameraTable.CurrentColumn.Header).StartsWith("解像度"))
             {
                 if (!KeyInputCheck.CheckNumber(e) && !KeyInputCheck.CheckPeriod(e))
                 {

@@ -1230,7 +1230,12 @@ namespace CytoDetectViewer.ui.viewer
             // dialog. Anything else leaves the window open with nothing saved.
             if (InputParameter.Header.EditAgree_f == true || valuesEditAgree == AgreeUseInfoDialog.AGREE_ALL || valuesEditAgree == AgreeUseInfoDialog.AGREE_IND)
             {
-                SaveAnnotationFile(annotationCollection);
+                // A failed write keeps the window open with its edits.
+                if (!SaveAnnotationFile(annotationCollection))
+                {
+                    MessageBox.Show(this, "アノテーションファイルを保存できませんでした", Properties.Resources.TITLE_ERROR, MessageBoxButton.OK, MessageBoxImage.Error);
+                    return;
+                }
                 SaveCountFile(annotationCollection);
                 SaveAnnotationRevisedFile();
                 // The stack is marked saved before Close, so the Closing handler does not ask
@@ -2104,9 +2109,10 @@ namespace CytoDetectViewer.ui.viewer
             if (Clipboard.ContainsData(ANNOTATION_DATA_FORMAT))
             {
                 List<Pin> pins = new List<Pin>();
-                string data = (string)Clipboard.GetData(ANNOTATION_DATA_FORMAT);
                 try
                 {
+                    // Inside the try, so a clipboard held open by another program is logged.
+                    string data = (string)Clipboard.GetData(ANNOTATION_DATA_FORMAT);
                     AnnotationSerializer serializer = new AnnotationSerializer();
                     if (serializer.LoadFromText(data))
                     {

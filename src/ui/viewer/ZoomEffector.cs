@@ -138,8 +138,9 @@ namespace CytoDetectViewer.ui.viewer
 
         public void Fit()
         {
-            // Fit records no mouse anchor, so the next extent change keeps the last recorded
-            // centre point in place, if there is one.
+            // Fit drops any mouse anchor a wheel turn left unused, so the next extent change keeps
+            // the last recorded centre point in place, if there is one.
+            lastMousePositionOnTarget = null;
             double newZoom = GetFitScale();
 
             ScaleTransform st = GetScaleTransform();
@@ -177,14 +178,14 @@ namespace CytoDetectViewer.ui.viewer
                 //横長
                 double height = dest.Width * source.Height / source.Width;
                 double offset_h = (dest.Height - height) / 2;
-                ret = new Rect(0, offset_h, dest.Width, height + offset_h);
+                ret = new Rect(0, offset_h, dest.Width, height);
             }
             else if (aspect_dest > aspect_source)
             {
                 //縦長
                 double width = dest.Height * source.Width / source.Height;
                 double offset_w = (dest.Width - width) / 2;
-                ret = new Rect(offset_w, 0, width + offset_w, dest.Height);
+                ret = new Rect(offset_w, 0, width, dest.Height);
             }
 
             ret.Offset(dest.Left, dest.Top);
