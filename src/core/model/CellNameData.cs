@@ -270,17 +270,10 @@ namespace CytoDetectViewer.core.model
 		{
 			// If either bound is empty, no comparison or range check runs, and the errors of both
 			// bounds are cleared.
-			if (string.IsNullOrEmpty(Lower))
+			if (string.IsNullOrEmpty(Lower) || string.IsNullOrEmpty(Upper))
 			{
 				RemoveError("Lower", null);
 				RemoveError("Upper", null);
-				return;
-			}
-
-			if (string.IsNullOrEmpty(Upper))
-			{
-				RemoveError("Upper", null);
-				RemoveError("Lower", null);
 				return;
 			}
 
