@@ -660,9 +660,9 @@ namespace CytoDetectViewer.ui.viewer
             {
                 annotationHistoryIndex = index;
                 LookBackHistory(annotationHistoryIndex);
-                var listViewItemSource = annotationGrid.ItemsSource;
+                var itemsSource = annotationGrid.ItemsSource;
                 annotationGrid.ItemsSource = null;
-                annotationGrid.ItemsSource = listViewItemSource;
+                annotationGrid.ItemsSource = itemsSource;
                 UpdateCommandUI();
             }
         }
@@ -1496,15 +1496,15 @@ namespace CytoDetectViewer.ui.viewer
             {
                 if (sender is Pin)
                 {
-                    var displayPin = sender as Pin;
+                    var pin = sender as Pin;
                     switch (editMode)
                     {
                         case EditMode.Edit:
                             // In Edit mode, a click selects the pin and opens the single-pin
                             // dialog at once.
-                            SelectPin(displayPin);
+                            SelectPin(pin);
                             UpdateCommandUI();
-                            EditPin(displayPin);
+                            EditPin(pin);
                             e.Handled = true;
                             break;
                         case EditMode.New:
@@ -1518,7 +1518,7 @@ namespace CytoDetectViewer.ui.viewer
                             break;
                         case EditMode.Delete:
                             // Delete mode removes the clicked pin without a prompt.
-                            DeletePin(displayPin);
+                            DeletePin(pin);
                             e.Handled = true;
                             break;
                         default:
@@ -2184,10 +2184,10 @@ namespace CytoDetectViewer.ui.viewer
                 // 1000 in the extent, and with an 800 wide viewport the offset 600 centres it.
                 // Near the image edges the ScrollViewer keeps the offset within its range, so the
                 // pin is shown but not centred.
-                double xoffset = imageViewer.ExtentWidth / imageCanvas.Width;
-                double yoffset = imageViewer.ExtentHeight / imageCanvas.Height;
-                imageViewer.ScrollToHorizontalOffset((destination.X * xoffset * zoom) - (imageViewer.ViewportWidth / 2.0));
-                imageViewer.ScrollToVerticalOffset((destination.Y * yoffset * zoom) - (imageViewer.ViewportHeight / 2.0));
+                double xscale = imageViewer.ExtentWidth / imageCanvas.Width;
+                double yscale = imageViewer.ExtentHeight / imageCanvas.Height;
+                imageViewer.ScrollToHorizontalOffset((destination.X * xscale * zoom) - (imageViewer.ViewportWidth / 2.0));
+                imageViewer.ScrollToVerticalOffset((destination.Y * yscale * zoom) - (imageViewer.ViewportHeight / 2.0));
             }
         }
 
@@ -2632,8 +2632,8 @@ namespace CytoDetectViewer.ui.viewer
             // and Top 400 - 80 - 300 = 20. Left is capped so the right edge stays within the work
             // area width, and Top is kept at 0 or more. Both lines need the dialog's Width and
             // Height to be set.
-            Point dialogInAnnoCanvas = pinPosition + DIALOG_DELTA_PIN;
-            Point dialogInScrollViewer = imageCanvas.TranslatePoint(dialogInAnnoCanvas, imageViewer);
+            Point dialogInImageCanvas = pinPosition + DIALOG_DELTA_PIN;
+            Point dialogInScrollViewer = imageCanvas.TranslatePoint(dialogInImageCanvas, imageViewer);
             Point topLeftOfScrollViewInMonitor = imageViewer.PointToScreen(new Point(0.0, 0.0));
             dialog.Left = Math.Min(topLeftOfScrollViewInMonitor.X + dialogInScrollViewer.X, SystemParameters.WorkArea.Width - dialog.Width);
             dialog.Top = Math.Max(topLeftOfScrollViewInMonitor.Y + dialogInScrollViewer.Y - dialog.Height, 0.0);
@@ -2688,10 +2688,10 @@ namespace CytoDetectViewer.ui.viewer
             cellNameList.Add(newCytoNameData);
 
             // ファイルに現在の内容を保存
-            CellNameSerializer loader = new CellNameSerializer();
+            CellNameSerializer serializer = new CellNameSerializer();
             string fileName = Path.Combine(Globals.AppCellNameFolder, Globals.OrganName + ".txt");
-            loader.cellNameDataList = cellNameList;
-            loader.Save(fileName);
+            serializer.cellNameDataList = cellNameList;
+            serializer.Save(fileName);
 
             return newCytoNameData;
         }
@@ -2842,8 +2842,8 @@ namespace CytoDetectViewer.ui.viewer
 
                 string dir = Path.GetDirectoryName(Path.Combine(InputParameter.Header.BaseFolder, InputParameter.Entries[InputParameter.Header.SelectedIndex].AnnotationPath));
 
-                var loader = new CountInfoSerializer();
-                loader.Save(dir, countInfo);
+                var serializer = new CountInfoSerializer();
+                serializer.Save(dir, countInfo);
             }
             catch (Exception exception)
             {
