@@ -36,7 +36,6 @@ namespace CytoDetectViewer.core.model
             IdeName = ide;
             OrganName = organ;
             StainName = stain;
-            IdeNo = IdeNo;
         }
 
         public AnalyzeModel(AnalyzeModel source)

@@ -76,14 +76,13 @@ namespace CytoDetectViewer.core.model
             get { return _accuracy;  }
             set
             {
-                double value1;
+                double accuracy;
 
                 // Parsing and formatting follow the current culture. A parsed number is stored
                 // with four decimals, e.g. "1.5" becomes "1.5000".
-                if (double.TryParse(value, out value1))
+                if (double.TryParse(value, out accuracy))
                 {
-                    value = value1.ToString("0.0000");
-                    _accuracy = value1.ToString("0.0000");
+                    _accuracy = accuracy.ToString("0.0000");
                     RemoveError("Accuracy", null);
                     OnPropertyChanged("Accuracy");
                 }

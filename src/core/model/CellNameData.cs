@@ -24,7 +24,7 @@ namespace CytoDetectViewer.core.model
         private bool _CheckAb;
 
         /// <summary>色データ</summary>
-        private string _Color;
+        private string _ColorText;
 
         /// <summary>更新日データ</summary>
         private string _ChangeDate;
@@ -244,10 +244,10 @@ namespace CytoDetectViewer.core.model
 		//色データ
 		public string ColorText
 		{
-			get { return _Color; }
+			get { return _ColorText; }
 			set
 			{
-				_Color = value;
+				_ColorText = value;
 				OnPropertyChanged("ColorText");
 			}
 		}
@@ -279,10 +279,10 @@ namespace CytoDetectViewer.core.model
 
 			// Both bounds must hold integer text; other text flags its bound and skips the checks
 			// below.
-			int value1;
-			int value2;
-			bool isLower = int.TryParse(Lower, out value1);
-			bool isUpper = int.TryParse(Upper, out value2);
+			int lowerValue;
+			int upperValue;
+			bool isLower = int.TryParse(Lower, out lowerValue);
+			bool isUpper = int.TryParse(Upper, out upperValue);
 			if (!isLower || !isUpper)
 			{
 				RemoveError("Upper", null);
@@ -296,7 +296,7 @@ namespace CytoDetectViewer.core.model
 
 			// Lower above Upper flags both bounds and skips the range check, e.g. Lower 60 with
 			// Upper 40.
-			if (value1 > value2)
+			if (lowerValue > upperValue)
 			{
 				AddError("Upper", "上限の値は下限値より小さい値にする必要があります");
 				AddError("Lower", "下限の値は上限値より小さい値にする必要があります");
@@ -309,12 +309,12 @@ namespace CytoDetectViewer.core.model
 			RemoveError("Lower", null);
 
 			// Each bound must lie in 0 to 100, e.g. Upper 120 is flagged while Lower 10 passes.
-			if (value2 > 100 || value2 < 0)
+			if (upperValue > 100 || upperValue < 0)
 				AddError("Upper", "上限の値は0～100までの間に抑えてください");
 			else
 				RemoveError("Upper", null);
 
-			if (value1 > 100 || value1 < 0)
+			if (lowerValue > 100 || lowerValue < 0)
 				AddError("Lower", "下限の値は0～100までの間に抑えてください");
 			else
 				RemoveError("Lower", null);

@@ -24,7 +24,7 @@ namespace CytoDetectViewer.core.model
             Color = Brushes.Black;
         }
 
-        public new event PropertyChangedEventHandler PropertyChanged;
+        public event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>
         /// Name "A", Number 12 and Ratio "3.5" give "A  \t12\t3.5", with two spaces before the

@@ -442,9 +442,9 @@ namespace CytoDetectViewer.core.model
             // null from ReadLine.
             if (File.Exists(organPath))
             {
-                using (var destReader = new StreamReader(organPath, System.Text.Encoding.UTF8))
+                using (var reader = new StreamReader(organPath, System.Text.Encoding.UTF8))
                 {
-                    OrganName = destReader.ReadLine();
+                    OrganName = reader.ReadLine();
                 }
             }
             else
@@ -456,9 +456,9 @@ namespace CytoDetectViewer.core.model
             var stainPath = Path.Combine(DirectoryPath, "StainName.txt");
             if (File.Exists(stainPath))
             {
-                using (var destReader = new StreamReader(stainPath, System.Text.Encoding.UTF8))
+                using (var reader = new StreamReader(stainPath, System.Text.Encoding.UTF8))
                 {
-                    StainName = destReader.ReadLine();
+                    StainName = reader.ReadLine();
                 }
             }
             else
@@ -594,10 +594,10 @@ namespace CytoDetectViewer.core.model
         {
             // Without the saved xml, the defaults of a new AnalyzedSaveData decide the view mode.
             AnalyzedSaveData analyzedSaveData = new AnalyzedSaveData();
-            var FILE_ANALYZE_DATA = Path.Combine(DirectoryPath, MainWindow.FILE_ANALYZE_DATA);
-            if (File.Exists(FILE_ANALYZE_DATA))
+            var analyzeDataPath = Path.Combine(DirectoryPath, MainWindow.FILE_ANALYZE_DATA);
+            if (File.Exists(analyzeDataPath))
             {
-                XmlFileUtility.LoadXmlFile(FILE_ANALYZE_DATA, out analyzedSaveData);
+                XmlFileUtility.LoadXmlFile(analyzeDataPath, out analyzedSaveData);
             }
             UpdateDetailData(analyzedSaveData);
         }
@@ -618,8 +618,8 @@ namespace CytoDetectViewer.core.model
             }
 
             // 詳細データ取得
-            var prefixFileName = Path.Combine(DirectoryPath, "count.txt"); ;        // 要領域
-            var prefixFileName2 = Path.Combine(DirectoryPath, "HPcount.txt");      // ホットスポット
+            var countFilePath = Path.Combine(DirectoryPath, "count.txt");        // 要領域
+            var hpCountFilePath = Path.Combine(DirectoryPath, "HPcount.txt");      // ホットスポット
             var fileName = string.Empty;
 
             // Both views read the same two files and differ only in which one wins when both
@@ -627,25 +627,25 @@ namespace CytoDetectViewer.core.model
             if (isFullView)
             {
                 // 全体判定の場合はHP→セルカウント順で参照
-                if (File.Exists(prefixFileName2))
+                if (File.Exists(hpCountFilePath))
                 {
-                    fileName = prefixFileName2;
+                    fileName = hpCountFilePath;
                 }
-                else if (File.Exists(prefixFileName))
+                else if (File.Exists(countFilePath))
                 {
-                    fileName = prefixFileName;
+                    fileName = countFilePath;
                 }
             }
             else
             {
                 // 要領域判定の場合はセルカウント→HP順で参照
-                if (File.Exists(prefixFileName))
+                if (File.Exists(countFilePath))
                 {
-                    fileName = prefixFileName;
+                    fileName = countFilePath;
                 }
-                else if (File.Exists(prefixFileName2))
+                else if (File.Exists(hpCountFilePath))
                 {
-                    fileName = prefixFileName2;
+                    fileName = hpCountFilePath;
                 }
             }
 
@@ -661,8 +661,7 @@ namespace CytoDetectViewer.core.model
                         {
                             // Each line becomes one DetailData built from its tab-separated
                             // fields.
-                            var data = new DetailData(reader.ReadLine().Split('\t'));
-                            datas.Add(data);
+                            datas.Add(new DetailData(reader.ReadLine().Split('\t')));
                         }
                         // DetailDataList is replaced only after the whole file has been read. A
                         // failure leaves it as an empty list through the catch.

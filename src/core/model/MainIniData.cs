@@ -10,7 +10,7 @@ namespace CytoDetectViewer.core.model
         /// <summary>
         /// 画像データパス
         /// </summary>
-        private string _imageDataPath;
+        private string _watchingDataPath;
 
         /// <summary>
         /// コンストラクタ
@@ -24,7 +24,7 @@ namespace CytoDetectViewer.core.model
             NDPISystemPath      = string.Empty;
             HospitalName        = string.Empty;
             AnalyzeFolderName   = string.Empty;
-            // This goes through the setter, so _imageDataPath starts empty, and the first read
+            // This goes through the setter, so _watchingDataPath starts empty, and the first read
             // yields the desktop default.
             WatchingDataPath    = string.Empty;
             // 8 is the digit count without the hospital name, and 16 is the count with it.
@@ -107,21 +107,21 @@ namespace CytoDetectViewer.core.model
             {
                 // Only the empty string triggers the default. A null assigned through the setter
                 // is returned as null.
-                if (this._imageDataPath == string.Empty)
+                if (this._watchingDataPath == string.Empty)
                 {
                     // 指定がなければ、デスクトップ下のimagesとする
                     string desktopPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.DesktopDirectory);
                     // The result is stored in the field, so the desktop folder is looked up once.
                     // For example, <Desktop>\images.
-                    this._imageDataPath = Path.Combine(desktopPath, "images");
+                    this._watchingDataPath = Path.Combine(desktopPath, "images");
                 }
 
                 // Once it is set to a non-empty value, the path is returned exactly as given.
-                return this._imageDataPath;
+                return this._watchingDataPath;
             }
             set
             {
-                this._imageDataPath = value;
+                this._watchingDataPath = value;
             }
         }
 

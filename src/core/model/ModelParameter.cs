@@ -349,8 +349,7 @@ namespace CytoDetectViewer.core.model
             _parameterList.Clear();
             foreach (ParameterData data in source.ParameterList)
             {
-                var tmpdata = new ParameterData(data);
-                _parameterList.Add(tmpdata);
+                _parameterList.Add(new ParameterData(data));
             }
 
             // A new list, so adding or removing markings on the copy leaves the source's list
