@@ -193,10 +193,9 @@ namespace CytoDetectViewer.core.fileio
         /// スクリプトデータをファイル出力
         /// </summary>
         /// <returns></returns>
-        public bool Save(string analyzeFolderName, ImageTableData imageTableData, ModelParameter modelParameter, double cameraInfo, string organName, string stainName)
+        public bool Save(string analyzeFolderName, ImageTableData imageTableData, ModelParameter modelParameter, double accuracy, string organName, string stainName)
         {
             // Exceptions are not caught here, unlike Load, so I/O errors reach the caller.
-            bool result = false;
             // The file name is appended with its leading backslash, so DirectoryPath must not end
             // with a separator.
             string filePath = imageTableData.DirectoryPath + SCRIPT_FILE_NAME;
@@ -227,20 +226,20 @@ namespace CytoDetectViewer.core.fileio
                 this.WriteStringValue(sw, "Input", imageTableData.FileName);
                 this.WriteStringValue(sw, "StainName", stainName);
                 this.WriteStringValue(sw, "OrganName", organName);
-                // WriteIntValue writes the value unquoted and serves numbers and c(...)
+                // WriteValue writes the value unquoted and serves numbers and c(...)
                 // expressions alike. WriteStringValue wraps the value in double quotes as is, so
                 // such a value must not itself contain a double quote.
-                this.WriteIntValue(sw, "um_per_100pixels", cameraInfo.ToString());
+                this.WriteValue(sw, "um_per_100pixels", accuracy.ToString());
                 
                 // The histogram keys are written only when set.
                 if (!string.IsNullOrEmpty(modelParameter.HistSize))
                 {
-                    this.WriteIntValue(sw, "HistD_W_size", modelParameter.HistSize);
+                    this.WriteValue(sw, "HistD_W_size", modelParameter.HistSize);
                 }
                 
                 if (!string.IsNullOrEmpty(modelParameter.HistInterval))
                 {
-                    this.WriteIntValue(sw, "HistD_W_interval", modelParameter.HistInterval);
+                    this.WriteValue(sw, "HistD_W_interval", modelParameter.HistInterval);
                 }
 
 
@@ -262,10 +261,10 @@ namespace CytoDetectViewer.core.fileio
                 }
 
                 // Trimming
-                this.WriteIntValue(sw, "Trimming", modelParameter.TrimmingSelectIndex.ToString());
+                this.WriteValue(sw, "Trimming", modelParameter.TrimmingSelectIndex.ToString());
 
-                this.WriteIntValue(sw, "Grid_interval", modelParameter.GridInterval);
-                this.WriteIntValue(sw, "TargetCorrection", modelParameter.TargetCorrectionIndex.ToString());
+                this.WriteValue(sw, "Grid_interval", modelParameter.GridInterval);
+                this.WriteValue(sw, "TargetCorrection", modelParameter.TargetCorrectionIndex.ToString());
 
                 // Marking
                 var marking = string.Empty;
@@ -305,7 +304,7 @@ namespace CytoDetectViewer.core.fileio
                     marking = marking.Substring(0, marking.Length - 1);
                     marking += ")";
                 }
-                this.WriteIntValue(sw, "Marking", marking);
+                this.WriteValue(sw, "Marking", marking);
 
                 // Exclude
                 var exclude = string.Empty;
@@ -341,20 +340,20 @@ namespace CytoDetectViewer.core.fileio
                     exclude = exclude.Substring(0, exclude.Length - 1);
                     exclude += ")";
                 }
-                this.WriteIntValue(sw, "Exclude", exclude);
+                this.WriteValue(sw, "Exclude", exclude);
 
                 // wsiモード
-                this.WriteIntValue(sw, "WSI_ViewMode", modelParameter.Wsi);
+                this.WriteValue(sw, "WSI_ViewMode", modelParameter.Wsi);
 
                 // カットオフ値
-                this.WriteIntValue(sw, "paramCutoff", modelParameter.ParamCutoff);
+                this.WriteValue(sw, "paramCutoff", modelParameter.ParamCutoff);
 
                 // カスタマイズパラメータ
                 foreach (var parameter in modelParameter.ParameterList)
                 {
                     // Each parameter is written as "param" followed by its No, with the value
                     // unquoted.
-                    this.WriteIntValue(sw, "param" + parameter.No, parameter.Value.ToString());
+                    this.WriteValue(sw, "param" + parameter.No, parameter.Value.ToString());
                 }
 
                 // ポータルのFileName
@@ -367,9 +366,8 @@ namespace CytoDetectViewer.core.fileio
                 // source(paste(SysPath, "/", portalFileName, sep=""))
                 sw.WriteLine("source(paste(SysPath, \"/\", \"" + portalFileName + "\" , sep=\"\"))");
             }
-            result = true;
 
-            return result;
+            return true;
         }
 
         /// <summary>
@@ -380,20 +378,18 @@ namespace CytoDetectViewer.core.fileio
         /// <param name="value"></param>
         private void WriteStringValue(StreamWriter sw, string key, string value)
         {
-            string text = key + " <- \"" + value + "\"";
-            sw.WriteLine(text);
+            sw.WriteLine(key + " <- \"" + value + "\"");
         }
 
         /// <summary>
-        /// Intを書き込み
+        /// 値を書き込み
         /// </summary>
         /// <param name="sw"></param>
         /// <param name="key"></param>
         /// <param name="value"></param>
-        private void WriteIntValue(StreamWriter sw, string key, string value)
+        private void WriteValue(StreamWriter sw, string key, string value)
         {
-            string text = key + " <- " + value;
-            sw.WriteLine(text);
+            sw.WriteLine(key + " <- " + value);
         }
     }
 }

@@ -66,12 +66,9 @@ namespace CytoDetectViewer.ui.viewer
                     tcp = null;
                 }
 
-                String remoteHostAndPortNumber = ipAddress; // 接続先
-                int remoteHostPortNumber = portNum; // 接続先ポート番号
-
                 //非同期で接続開始
                 tcp = new TcpClient();
-                tcp.BeginConnect(remoteHostAndPortNumber, remoteHostPortNumber, ConnectCallback, tcp);
+                tcp.BeginConnect(ipAddress, portNum, ConnectCallback, tcp);
 
                 Logger.Instance.Info("UseServerIP" + ipAddress);
 
@@ -117,16 +114,15 @@ namespace CytoDetectViewer.ui.viewer
         /// <param name="analyzeFolderName"></param>
         /// <param name="imageTableData"></param>
         /// <param name="modelParameter"></param>
-        /// <param name="cameraInfo"></param>
+        /// <param name="accuracy"></param>
         /// <param name="organName"></param>
         /// <param name="stainName"></param>
         /// <returns></returns>
-        public bool SendMessage(string analyzeFolderName, ImageTableData imageTableData, ModelParameter modelParameter, double cameraInfo, string organName, string stainName)
+        public bool SendMessage(string analyzeFolderName, ImageTableData imageTableData, ModelParameter modelParameter, double accuracy, string organName, string stainName)
         {
             bool ret = false;
             try
             {
-                ret = false;
                 // Example: analyzeFolderName "run1" and DirectoryName ending in "slide7" give
                 // "/run1/slide7/".
                 string strFolderPath = "/" + analyzeFolderName + "/" + Path.GetFileName(imageTableData.DirectoryName) + "/";
@@ -153,7 +149,7 @@ namespace CytoDetectViewer.ui.viewer
                 // Tissue
                 AddMessage(ref strMessage, organName, 1);         // Tissue
                 // Calib
-                AddMessage(ref strMessage, cameraInfo.ToString(), 1); // Calib
+                AddMessage(ref strMessage, accuracy.ToString(), 1); // Calib
 
                 // output Material
                 AddMessage(ref strMessage, modelParameter.ModelName, 3);   // output Material
@@ -170,16 +166,14 @@ namespace CytoDetectViewer.ui.viewer
                     AddMessage(ref strMessage, modelParameter.MeanImageFileName, 1);
                 }
                 // output Parameter15_1
-                int num = modelParameter.TrimmingSelectIndex;
-                AddMessage(ref strMessage, num.ToString(), 1);
+                AddMessage(ref strMessage, modelParameter.TrimmingSelectIndex.ToString(), 1);
                 // output GridInterval
                 AddMessage(ref strMessage, modelParameter.GridInterval, 1);
                 // output Parameter15_3
-                num = modelParameter.TargetCorrectionIndex;
-                AddMessage(ref strMessage, num.ToString(), 1);
+                AddMessage(ref strMessage, modelParameter.TargetCorrectionIndex.ToString(), 1);
                 // output Included_Organ
                 string includeOrgans = string.Empty;
-                int j = 0;
+                int markingCount = 0;
                 ObservableCollection<CheckCellData> checkCellDataList = new ObservableCollection<CheckCellData>();
                 // With no organ name or no list, nothing is counted and the field is sent as "0".
                 if (!string.IsNullOrEmpty(organName) && modelParameter.MarkingList != null)
@@ -188,13 +182,13 @@ namespace CytoDetectViewer.ui.viewer
                     {
                         if (checkCellData.Check)
                         {
-                            j++;
+                            markingCount++;
                             checkCellDataList.Add(checkCellData);
                         }
                     }
                 }
 
-                if (j == 0)
+                if (markingCount == 0)
                 {
                     includeOrgans = "0";
                 }
@@ -218,7 +212,7 @@ namespace CytoDetectViewer.ui.viewer
                 AddMessage(ref strMessage, includeOrgans, 1);
                 // output Excluded_Organ
                 string excludeOrgans = string.Empty;
-                int i = 0;
+                int excludeCount = 0;
                 checkCellDataList = new ObservableCollection<CheckCellData>();
                 if (!string.IsNullOrEmpty(organName) && modelParameter.ExcludeList != null)
                 {
@@ -226,12 +220,12 @@ namespace CytoDetectViewer.ui.viewer
                     {
                         if (checkCellData.Check)
                         {
-                            i++;
+                            excludeCount++;
                             checkCellDataList.Add(checkCellData);
                         }
                     }
                 }
-                if (i == 0)
+                if (excludeCount == 0)
                 {
                     excludeOrgans = "0";
                 }
@@ -396,19 +390,19 @@ namespace CytoDetectViewer.ui.viewer
                             // Only the latest chunk is decoded, as ASCII, and only its start is
                             // tested. A keyword split across reads or preceded by other bytes is
                             // not recognized.
-                            string strX = Encoding.ASCII.GetString(resBytes);
+                            string reply = Encoding.ASCII.GetString(resBytes);
 
-                            if (strX.StartsWith("OK"))
+                            if (reply.StartsWith("OK"))
                             {
                                 receiveMessage = ReceiveMessage.OK;
                                 endFlag = true;
                             }
-                            else if (strX.StartsWith("ERROR"))
+                            else if (reply.StartsWith("ERROR"))
                             {
                                 receiveMessage = ReceiveMessage.ERROR;
                                 endFlag = true;
                             }
-                            else if (strX.StartsWith("READY"))
+                            else if (reply.StartsWith("READY"))
                             {
                                 receiveMessage = ReceiveMessage.READY;
                                 endFlag = true;
