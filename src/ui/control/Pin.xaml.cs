@@ -278,7 +278,7 @@ namespace CytoDetectViewer.ui.control
             this.pinLabel.FontSize = 24 * scale;
             // Assigning Position again recomputes the canvas offsets from the new Height, which
             // keeps the hotspot on the same point.
-            this.Position = new Point(iniPoint.X, iniPoint.Y);
+            this.Position = iniPoint;
         }
         #endregion 表示制御メソッドイベント
     }

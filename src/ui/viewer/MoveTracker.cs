@@ -44,7 +44,6 @@ namespace CytoDetectViewer.ui.viewer
 
         public void OnMouseMove(MouseEventArgs e)
         {
-            bool prevHandled = Handled;
             Point dragPosition = e.GetPosition(container);
             Vector diff = dragPosition - startPosition;
 
@@ -59,7 +58,7 @@ namespace CytoDetectViewer.ui.viewer
                 // Set only on real movement. If the mouse never moves it keeps (0,0), so check
                 // Handled first.
                 NewPosition = target.Position;
-                Handled |= prevHandled | true;
+                Handled = true;
             }
         }
 

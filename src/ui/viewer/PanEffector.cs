@@ -32,8 +32,6 @@ namespace CytoDetectViewer.ui.viewer
 
         public void OnMouseMove(MouseEventArgs e)
         {
-            bool prevHandled = Handled;
-
             // Last point minus current, so the content follows the cursor: dragging right lowers
             // the horizontal offset. The start point moves with each step.
             Point position = e.GetPosition(scrollViewer);
@@ -45,7 +43,7 @@ namespace CytoDetectViewer.ui.viewer
 
             if (diff.X != 0 || diff.Y != 0)
             {
-                Handled |= prevHandled | true;
+                Handled = true;
             }
         }
 

@@ -171,7 +171,7 @@ namespace CytoDetectViewer.ui.viewer
             double aspect_source = source.Width / source.Height;
             double aspect_dest = dest.Width / dest.Height;
 
-            Rect ret = new Rect(0.0, 0.0, (double)dest.Width, (double)dest.Height);
+            Rect ret = new Rect(0.0, 0.0, dest.Width, dest.Height);
 
             if (aspect_source > aspect_dest)
             {
