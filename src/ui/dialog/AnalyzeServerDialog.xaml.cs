@@ -63,7 +63,7 @@ namespace CytoDetectViewer.ui.dialog
             }
 
             data.ServerNum = num;
-            ((AnalyzeServerDataList)IpTable.ItemsSource).Add(data);
+            serverList.Add(data);
         }
 
         /// <summary>
@@ -76,10 +76,10 @@ namespace CytoDetectViewer.ui.dialog
             var serverList = (AnalyzeServerDataList)IpTable.ItemsSource;
             // Removes the selected row. With nothing selected it removes the last row, and an
             // empty list is left unchanged.
-            object temp = IpTable.SelectedItem;
-            if (temp != null)
+            object selected = IpTable.SelectedItem;
+            if (selected != null)
             {
-                serverList.RemoveData((AnalyzeServerData)temp);
+                serverList.RemoveData((AnalyzeServerData)selected);
             }
             else if (serverList.Count > 0)
             {

@@ -83,10 +83,10 @@ namespace CytoDetectViewer.ui.dialog
         {
             // Removes the selected row. Otherwise it removes the last row, and an empty list is
             // left unchanged.
-            object temp = this.cameraTable.SelectedItem;
-            if (temp != null)
+            object selected = this.cameraTable.SelectedItem;
+            if (selected != null)
             {
-                this.newCameraList.Remove((CameraInfoData)temp);
+                this.newCameraList.Remove((CameraInfoData)selected);
             }
             else if (this.newCameraList.Count > 0)
             {

@@ -12,11 +12,11 @@ namespace CytoDetectViewer.ui.dialog
         /// <summary>
         /// FtpServerDialog
         /// </summary>
-        public FtpServerDialog(string iniPath)
+        public FtpServerDialog(string iniAddress)
         {
             InitializeComponent();
             // The box starts with the stored address. GetResult returns the text as edited.
-            IpAddressTxt.Text = iniPath;
+            IpAddressTxt.Text = iniAddress;
         }
 
         private void SaveBtn_Click(object sender, RoutedEventArgs e)

@@ -176,8 +176,7 @@ namespace CytoDetectViewer.ui.dialog
                 // キャンセルデータ作成
                 CancelInfoData cancelData = new CancelInfoData();
                 cancelData.User = System.Environment.UserName;
-                System.DateTime dt = System.DateTime.Now;
-                cancelData.Date = dt.ToString(MainWindow.FORMAT_DATE1);
+                cancelData.Date = System.DateTime.Now.ToString(MainWindow.FORMAT_DATE1);
 
                 // 保存ファイルパスを取得
                 string cancelDataPath = Path.Combine(target.DirectoryPath, MainWindow.FILE_CANCEL_DATA);

@@ -167,18 +167,18 @@ namespace CytoDetectViewer.ui.dialog
         {
             // Set if either text box has a validation error. OK stays disabled until both are
             // error free.
-            bool intNum = false;
+            bool hasError = false;
             // 対象数の数値入力
             if (Validation.GetHasError(this.probability) == true)
             {
-                intNum = true;
+                hasError = true;
             }
             if (Validation.GetHasError(this.person) == true)
             {
-                intNum = true;
+                hasError = true;
             }
             // OKボタンを入力内容によって使用可能にするか、使用不可にするか
-            this.acceptButton.IsEnabled = (intNum == true) ? false : true;
+            this.acceptButton.IsEnabled = (hasError == true) ? false : true;
         }
         #endregion
         #endregion

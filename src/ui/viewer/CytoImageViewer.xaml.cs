@@ -1944,8 +1944,6 @@ namespace CytoDetectViewer.ui.viewer
             if (pins.Count > 0)
             {
                 // 複数選択時に判定色がいろいろになることはChangeInfo時に考えられているのでEditPinsは含まない
-                Annotation originalAnnotation = (Annotation)pins[0].Annotation.Clone();
-
                 PinEditDialog dialog = new PinEditDialog();
                 dialog.Owner = this;
                 dialog.Title = Properties.Resources.TITLE_EDIT_ANNOTATION_DIALOG;
