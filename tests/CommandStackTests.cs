@@ -39,7 +39,7 @@ namespace CytoDetectViewer.Tests
                 log.Add("redo " + name);
             }
 
-            public override List<object> getResult<Object>()
+            public override List<object> getResult<T>()
             {
                 return new List<object> { name };
             }
@@ -80,9 +80,9 @@ namespace CytoDetectViewer.Tests
             public SelectCommand(List<string> log) : base("select", log) { }
         }
 
-        private class TwoCommands : CompoundCommand
+        private class TestCompound : CompoundCommand
         {
-            public TwoCommands(params Command[] commands)
+            public TestCompound(params Command[] commands)
             {
                 commandList.AddRange(commands);
             }
@@ -93,7 +93,7 @@ namespace CytoDetectViewer.Tests
         {
             var log = new List<string>();
             var stack = new BasicCommandStack();
-            stack.execute(new TwoCommands(new LogCommand("a", log), new LogCommand("b", log)));
+            stack.execute(new TestCompound(new LogCommand("a", log), new LogCommand("b", log)));
             stack.undo();
             stack.redo();
 
@@ -106,7 +106,7 @@ namespace CytoDetectViewer.Tests
         {
             var log = new List<string>();
             var stack = new BasicCommandStack();
-            stack.execute(new TwoCommands());
+            stack.execute(new TestCompound());
             stack.execute(new FailingCommand(log));
 
             Assert.False(stack.canUndo());

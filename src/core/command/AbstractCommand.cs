@@ -72,12 +72,12 @@ namespace CytoDetectViewer.core.command
             return true;
         }
 
-        public virtual List<object> getResult<Object>()
+        public virtual List<object> getResult<T>()
         {
             return EMPTY_LIST;
         }
 
-        public virtual List<object> getAffectedObjects<Object>()
+        public virtual List<object> getAffectedObjects<T>()
         {
             return EMPTY_LIST;
         }

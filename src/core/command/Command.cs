@@ -19,9 +19,9 @@ namespace CytoDetectViewer.core.command
 
         void redo();
 
-        List<object> getResult<Object>();
+        List<object> getResult<T>();
 
-        List<object> getAffectedObjects<Object>();
+        List<object> getAffectedObjects<T>();
 
         String getLabel();
 

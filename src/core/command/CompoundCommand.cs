@@ -72,7 +72,7 @@ namespace CytoDetectViewer.core.command
             }
         }
 
-        public override List<object> getResult<Object>()
+        public override List<object> getResult<T>()
         {
             List<object> result = new List<object>();
             foreach (Command command in commandList)

@@ -57,7 +57,7 @@ namespace CytoDetectViewer.ui.viewer
             execute();
         }
 
-        public override List<object> getResult<Object>()
+        public override List<object> getResult<T>()
         {
             return resultantObjects;
         }

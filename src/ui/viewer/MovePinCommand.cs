@@ -63,7 +63,7 @@ namespace CytoDetectViewer.ui.viewer
             resultantObjects.Add(pin);
         }
 
-        public override List<object> getResult<Object>()
+        public override List<object> getResult<T>()
         {
             return resultantObjects;
         }
